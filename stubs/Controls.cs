@@ -1,5 +1,4 @@
 // Stand-in for Small Basic's library (Microsoft.SmallBasic.Library), own code on Windows Forms: not the real library.
-using System.Drawing;
 using System.Windows.Forms;
 
 namespace Microsoft.SmallBasic.Library {
@@ -26,7 +25,7 @@ namespace Microsoft.SmallBasic.Library {
         }
 
         public static void SetSize(Primitive name, Primitive width, Primitive height) {
-            GraphicsWindow.Run(() => GraphicsWindow.Find(name).Size = new Size((int)width.Number, (int)height.Number));
+            GraphicsWindow.Run(() => GraphicsWindow.Find(name).Size = GraphicsWindow.Measure(width, height));
         }
     }
 }

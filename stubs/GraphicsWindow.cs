@@ -59,12 +59,12 @@ namespace Microsoft.SmallBasic.Library {
 
         public static void FillRectangle(Primitive x, Primitive y, Primitive width, Primitive height) {
             var color = Brush;
-            Draw(graphics => graphics.FillRectangle(new SolidBrush(color), new Rectangle(At(x, y), new Size((int)width.Number, (int)height.Number))));
+            Draw(graphics => graphics.FillRectangle(new SolidBrush(color), new Rectangle(At(x, y), Measure(width, height))));
         }
 
         public static void DrawRectangle(Primitive x, Primitive y, Primitive width, Primitive height) {
             var color = pen;
-            Draw(graphics => graphics.DrawRectangle(new Pen(color), new Rectangle(At(x, y), new Size((int)width.Number, (int)height.Number))));
+            Draw(graphics => graphics.DrawRectangle(new Pen(color), new Rectangle(At(x, y), Measure(width, height))));
         }
 
         internal static void Open() {
@@ -99,6 +99,10 @@ namespace Microsoft.SmallBasic.Library {
 
         internal static Point At(Primitive x, Primitive y) {
             return new Point((int)x.Number, (int)y.Number);
+        }
+
+        internal static Size Measure(Primitive width, Primitive height) {
+            return new Size((int)width.Number, (int)height.Number);
         }
 
         private static void Draw(Action<Graphics> drawing) {

@@ -123,7 +123,10 @@ public class GetraenkeautomatTests {
     }
 
     private static void Shows(string eingabe, string moneten, string stuckMoney = null) {
-        Func<bool> shown = () => Texts().SequenceEqual(new[] { eingabe, moneten }) || Texts().SequenceEqual(new[] { "Dein Getränk ist stecken geblieben", stuckMoney });
+        Func<bool> shown = () => {
+            var texts = Texts();
+            return texts.SequenceEqual(new[] { eingabe, moneten }) || texts.SequenceEqual(new[] { "Dein Getränk ist stecken geblieben", stuckMoney });
+        };
         if (!Until(shown)) {
             Assert.Equal(new[] { eingabe, moneten }, Texts());
         }
