@@ -1,5 +1,6 @@
 // Stand-in for Small Basic's library (Microsoft.SmallBasic.Library), own code on Windows Forms: not the real library.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Threading;
@@ -8,6 +9,8 @@ using System.Windows.Forms;
 namespace Microsoft.SmallBasic.Library {
     public static class GraphicsWindow {
         private static readonly List<Action<Graphics>> drawings = new List<Action<Graphics>>();
+
+        private static readonly ConcurrentQueue<Action> actions = new ConcurrentQueue<Action>();
 
         private static Form window;
 
@@ -82,7 +85,15 @@ namespace Microsoft.SmallBasic.Library {
         }
 
         internal static void Run(Action action) {
-            window.BeginInvoke(action);
+            actions.Enqueue(action);
+            window.BeginInvoke(new Action(Perform));
+        }
+
+        private static void Perform() {
+            Action action;
+            while (actions.TryDequeue(out action)) {
+                action();
+            }
         }
 
         internal static void Add(Control control, Primitive name, Primitive left, Primitive top) {

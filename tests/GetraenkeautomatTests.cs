@@ -19,7 +19,7 @@ public class GetraenkeautomatTests {
 
     [Fact]
     public void StartOpensTheMachine() {
-        Assert.Equal(new[] { "Der Getränkeautomat Simulator 2024", "15", "Wähle ein Getränk aus", "So viel Geld hast du eingeworfen 0.00" }, opening);
+        Assert.Equal(new[] { "Der Getränkeautomat Simulator 2024", "40 40 50 50 50 50 35 35 35 35 35 35 45 45 75", "Wähle ein Getränk aus", "So viel Geld hast du eingeworfen 0.00" }, opening);
     }
 
     [Fact]
@@ -97,7 +97,7 @@ public class GetraenkeautomatTests {
         Until(() => Application.OpenForms.Count > 0);
         window = Application.OpenForms[0];
         Until(() => Texts().Length == 2);
-        return Read(form => new[] { form.Text, form.Controls.OfType<Button>().Count().ToString() }).Concat(Texts()).ToArray();
+        return Read(form => new[] { form.Text, string.Join(" ", form.Controls.OfType<Button>().Select(button => button.Width)) }).Concat(Texts()).ToArray();
     }
 
     private static void Reset() {
