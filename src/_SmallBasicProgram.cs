@@ -24,10 +24,6 @@ internal sealed class _SmallBasicProgram {
     
     private static Primitive gä;
     
-    private static Primitive last2;
-    
-    private static Primitive last3;
-    
     private static Primitive geldtest;
     
     private static Primitive eg;
@@ -176,27 +172,25 @@ internal sealed class _SmallBasicProgram {
             getränk = 6;
             gä = 1.85;
         }
-        last2 = Controls.LastClickedButton;
-        if ((last2 == Primitive.GetArrayValue(e, 2))) {
+        if ((last == Primitive.GetArrayValue(e, 2))) {
             geld = 1;
         }
-        else if ((last2 == Primitive.GetArrayValue(e, 1))) {
+        else if ((last == Primitive.GetArrayValue(e, 1))) {
             geld = 2;
         }
-        else if ((last2 == Primitive.GetArrayValue(e, 50))) {
+        else if ((last == Primitive.GetArrayValue(e, 50))) {
             geld = 3;
         }
-        else if ((last2 == Primitive.GetArrayValue(e, 20))) {
+        else if ((last == Primitive.GetArrayValue(e, 20))) {
             geld = 4;
         }
-        else if ((last2 == Primitive.GetArrayValue(e, 10))) {
+        else if ((last == Primitive.GetArrayValue(e, 10))) {
             geld = 5;
         }
-        else if ((last2 == Primitive.GetArrayValue(e, 5))) {
+        else if ((last == Primitive.GetArrayValue(e, 5))) {
             geld = 6;
         }
-        last3 = Controls.LastClickedButton;
-        if ((last3 == Primitive.GetArrayValue(f, 1))) {
+        if ((last == Primitive.GetArrayValue(f, 1))) {
             geldtest = (euro - gä);
             eg = (getränk - euro);
             if ((eg == 0)) {
@@ -245,13 +239,13 @@ internal sealed class _SmallBasicProgram {
                 }
             }
         }
-        else if ((last3 == Primitive.GetArrayValue(f, 2))) {
+        else if ((last == Primitive.GetArrayValue(f, 2))) {
             getränk = 0;
             zero();
             Shapes.SetText(moneten, "So viel Geld hast du eingeworfen " + euro);
             Shapes.SetText(eingabe, "Wähle ein Getränk aus");
         }
-        if ((last3 == Primitive.GetArrayValue(f, 3))) {
+        if ((last == Primitive.GetArrayValue(f, 3))) {
             GraphicsWindow.Title = "Beenden";
             Program.Delay(300);
             Program.End();
