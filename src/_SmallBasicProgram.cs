@@ -6,11 +6,11 @@ internal sealed class _SmallBasicProgram {
     
     private static Primitive last;
     
-    private static Primitive e;
+    private static Primitive münzen;
     
-    private static Primitive g;
+    private static Primitive getränke;
     
-    private static Primitive f;
+    private static Primitive tasten;
     
     private static Primitive eingabe;
     
@@ -39,35 +39,35 @@ internal sealed class _SmallBasicProgram {
         zero();
         Controls.ButtonClicked += auswahl;
         GraphicsWindow.BrushColor = "Black";
-        e = Primitive.SetArrayValue(Controls.AddButton("2€", 440, 150), e, 2);
-        e = Primitive.SetArrayValue(Controls.AddButton("1€", 520, 150), e, 1);
-        e = Primitive.SetArrayValue(Controls.AddButton("0,50€", 600, 150), e, 50);
-        e = Primitive.SetArrayValue(Controls.AddButton("0,20€", 440, 250), e, 20);
-        e = Primitive.SetArrayValue(Controls.AddButton("0,10€", 520, 250), e, 10);
-        e = Primitive.SetArrayValue(Controls.AddButton("0,05€", 600, 250), e, 5);
-        Controls.SetSize(Primitive.GetArrayValue(e, 2), 40, 25);
-        Controls.SetSize(Primitive.GetArrayValue(e, 1), 40, 25);
-        Controls.SetSize(Primitive.GetArrayValue(e, 50), 50, 25);
-        Controls.SetSize(Primitive.GetArrayValue(e, 20), 50, 25);
-        Controls.SetSize(Primitive.GetArrayValue(e, 10), 50, 25);
-        Controls.SetSize(Primitive.GetArrayValue(e, 5), 50, 25);
-        g = Primitive.SetArrayValue(Controls.AddButton("T1", 140, 161), g, 1);
-        g = Primitive.SetArrayValue(Controls.AddButton("T2", 225, 161), g, 2);
-        g = Primitive.SetArrayValue(Controls.AddButton("T3", 305, 161), g, 3);
-        g = Primitive.SetArrayValue(Controls.AddButton("T4", 140, 241), g, 4);
-        g = Primitive.SetArrayValue(Controls.AddButton("T5", 225, 241), g, 5);
-        g = Primitive.SetArrayValue(Controls.AddButton("T6", 305, 241), g, 6);
-        Controls.SetSize(Primitive.GetArrayValue(g, 1), 35, 25);
-        Controls.SetSize(Primitive.GetArrayValue(g, 2), 35, 25);
-        Controls.SetSize(Primitive.GetArrayValue(g, 3), 35, 25);
-        Controls.SetSize(Primitive.GetArrayValue(g, 4), 35, 25);
-        Controls.SetSize(Primitive.GetArrayValue(g, 5), 35, 25);
-        Controls.SetSize(Primitive.GetArrayValue(g, 6), 35, 25);
-        f = Primitive.SetArrayValue(Controls.AddButton("Fertig", 352.4, 223), f, 1);
-        f = Primitive.SetArrayValue(Controls.AddButton("Reset", 352.4, 248), f, 2);
-        f = Primitive.SetArrayValue(Controls.AddButton("Beenden", 674, 573), f, 3);
-        Controls.SetSize(Primitive.GetArrayValue(f, 1), 45, 24);
-        Controls.SetSize(Primitive.GetArrayValue(f, 2), 45, 24);
+        münzen = Primitive.SetArrayValue(Controls.AddButton("2€", 440, 150), münzen, 2);
+        münzen = Primitive.SetArrayValue(Controls.AddButton("1€", 520, 150), münzen, 1);
+        münzen = Primitive.SetArrayValue(Controls.AddButton("0,50€", 600, 150), münzen, 50);
+        münzen = Primitive.SetArrayValue(Controls.AddButton("0,20€", 440, 250), münzen, 20);
+        münzen = Primitive.SetArrayValue(Controls.AddButton("0,10€", 520, 250), münzen, 10);
+        münzen = Primitive.SetArrayValue(Controls.AddButton("0,05€", 600, 250), münzen, 5);
+        Controls.SetSize(Primitive.GetArrayValue(münzen, 2), 40, 25);
+        Controls.SetSize(Primitive.GetArrayValue(münzen, 1), 40, 25);
+        Controls.SetSize(Primitive.GetArrayValue(münzen, 50), 50, 25);
+        Controls.SetSize(Primitive.GetArrayValue(münzen, 20), 50, 25);
+        Controls.SetSize(Primitive.GetArrayValue(münzen, 10), 50, 25);
+        Controls.SetSize(Primitive.GetArrayValue(münzen, 5), 50, 25);
+        getränke = Primitive.SetArrayValue(Controls.AddButton("T1", 140, 161), getränke, 1);
+        getränke = Primitive.SetArrayValue(Controls.AddButton("T2", 225, 161), getränke, 2);
+        getränke = Primitive.SetArrayValue(Controls.AddButton("T3", 305, 161), getränke, 3);
+        getränke = Primitive.SetArrayValue(Controls.AddButton("T4", 140, 241), getränke, 4);
+        getränke = Primitive.SetArrayValue(Controls.AddButton("T5", 225, 241), getränke, 5);
+        getränke = Primitive.SetArrayValue(Controls.AddButton("T6", 305, 241), getränke, 6);
+        Controls.SetSize(Primitive.GetArrayValue(getränke, 1), 35, 25);
+        Controls.SetSize(Primitive.GetArrayValue(getränke, 2), 35, 25);
+        Controls.SetSize(Primitive.GetArrayValue(getränke, 3), 35, 25);
+        Controls.SetSize(Primitive.GetArrayValue(getränke, 4), 35, 25);
+        Controls.SetSize(Primitive.GetArrayValue(getränke, 5), 35, 25);
+        Controls.SetSize(Primitive.GetArrayValue(getränke, 6), 35, 25);
+        tasten = Primitive.SetArrayValue(Controls.AddButton("Fertig", 352.4, 223), tasten, 1);
+        tasten = Primitive.SetArrayValue(Controls.AddButton("Reset", 352.4, 248), tasten, 2);
+        tasten = Primitive.SetArrayValue(Controls.AddButton("Beenden", 674, 573), tasten, 3);
+        Controls.SetSize(Primitive.GetArrayValue(tasten, 1), 45, 24);
+        Controls.SetSize(Primitive.GetArrayValue(tasten, 2), 45, 24);
         GraphicsWindow.PenColor = "black";
         GraphicsWindow.BrushColor = "gray";
         GraphicsWindow.FillRectangle(100, 50, 300, 450);
@@ -148,49 +148,49 @@ internal sealed class _SmallBasicProgram {
     internal static void auswahl() {
         last = Controls.LastClickedButton;
         fc = Math.GetRandomNumber(100);
-        if ((last == Primitive.GetArrayValue(g, 1))) {
+        if ((last == Primitive.GetArrayValue(getränke, 1))) {
             getränk = 1;
             gä = 2.3;
         }
-        else if ((last == Primitive.GetArrayValue(g, 2))) {
+        else if ((last == Primitive.GetArrayValue(getränke, 2))) {
             getränk = 2;
             gä = 1.7;
         }
-        else if ((last == Primitive.GetArrayValue(g, 3))) {
+        else if ((last == Primitive.GetArrayValue(getränke, 3))) {
             getränk = 3;
             gä = 1.95;
         }
-        else if ((last == Primitive.GetArrayValue(g, 4))) {
+        else if ((last == Primitive.GetArrayValue(getränke, 4))) {
             getränk = 4;
             gä = 2.15;
         }
-        else if ((last == Primitive.GetArrayValue(g, 5))) {
+        else if ((last == Primitive.GetArrayValue(getränke, 5))) {
             getränk = 5;
             gä = 1.4;
         }
-        else if ((last == Primitive.GetArrayValue(g, 6))) {
+        else if ((last == Primitive.GetArrayValue(getränke, 6))) {
             getränk = 6;
             gä = 1.85;
         }
-        if ((last == Primitive.GetArrayValue(e, 2))) {
+        if ((last == Primitive.GetArrayValue(münzen, 2))) {
             geld = 1;
         }
-        else if ((last == Primitive.GetArrayValue(e, 1))) {
+        else if ((last == Primitive.GetArrayValue(münzen, 1))) {
             geld = 2;
         }
-        else if ((last == Primitive.GetArrayValue(e, 50))) {
+        else if ((last == Primitive.GetArrayValue(münzen, 50))) {
             geld = 3;
         }
-        else if ((last == Primitive.GetArrayValue(e, 20))) {
+        else if ((last == Primitive.GetArrayValue(münzen, 20))) {
             geld = 4;
         }
-        else if ((last == Primitive.GetArrayValue(e, 10))) {
+        else if ((last == Primitive.GetArrayValue(münzen, 10))) {
             geld = 5;
         }
-        else if ((last == Primitive.GetArrayValue(e, 5))) {
+        else if ((last == Primitive.GetArrayValue(münzen, 5))) {
             geld = 6;
         }
-        if ((last == Primitive.GetArrayValue(f, 1))) {
+        if ((last == Primitive.GetArrayValue(tasten, 1))) {
             geldtest = (euro - gä);
             eg = (getränk - euro);
             if ((eg == 0)) {
@@ -239,13 +239,13 @@ internal sealed class _SmallBasicProgram {
                 }
             }
         }
-        else if ((last == Primitive.GetArrayValue(f, 2))) {
+        else if ((last == Primitive.GetArrayValue(tasten, 2))) {
             getränk = 0;
             zero();
             Shapes.SetText(moneten, "So viel Geld hast du eingeworfen " + euro);
             Shapes.SetText(eingabe, "Wähle ein Getränk aus");
         }
-        if ((last == Primitive.GetArrayValue(f, 3))) {
+        if ((last == Primitive.GetArrayValue(tasten, 3))) {
             GraphicsWindow.Title = "Beenden";
             Program.Delay(300);
             Program.End();
