@@ -20,9 +20,9 @@ internal sealed class _SmallBasicProgram {
     
     private static Primitive geld;
     
-    private static Primitive fc;
+    private static Primitive zufall;
     
-    private static Primitive gä;
+    private static Primitive preis;
     
     private static Primitive geldtest;
     
@@ -147,30 +147,30 @@ internal sealed class _SmallBasicProgram {
     
     internal static void auswahl() {
         last = Controls.LastClickedButton;
-        fc = Math.GetRandomNumber(100);
+        zufall = Math.GetRandomNumber(100);
         if ((last == Primitive.GetArrayValue(getränke, 1))) {
             getränk = 1;
-            gä = 2.3;
+            preis = 2.3;
         }
         else if ((last == Primitive.GetArrayValue(getränke, 2))) {
             getränk = 2;
-            gä = 1.7;
+            preis = 1.7;
         }
         else if ((last == Primitive.GetArrayValue(getränke, 3))) {
             getränk = 3;
-            gä = 1.95;
+            preis = 1.95;
         }
         else if ((last == Primitive.GetArrayValue(getränke, 4))) {
             getränk = 4;
-            gä = 2.15;
+            preis = 2.15;
         }
         else if ((last == Primitive.GetArrayValue(getränke, 5))) {
             getränk = 5;
-            gä = 1.4;
+            preis = 1.4;
         }
         else if ((last == Primitive.GetArrayValue(getränke, 6))) {
             getränk = 6;
-            gä = 1.85;
+            preis = 1.85;
         }
         if ((last == Primitive.GetArrayValue(münzen, 2))) {
             geld = 1;
@@ -191,7 +191,7 @@ internal sealed class _SmallBasicProgram {
             geld = 6;
         }
         if ((last == Primitive.GetArrayValue(tasten, 1))) {
-            geldtest = (euro - gä);
+            geldtest = (euro - preis);
             eg = (getränk - euro);
             if ((eg == 0)) {
                 Shapes.SetText(eingabe, "Kein Getränk ausgewählt");
@@ -211,7 +211,7 @@ internal sealed class _SmallBasicProgram {
                 zero();
             }
             else if ((geldtest == 0)) {
-                if ((fc == 1)) {
+                if ((zufall == 1)) {
                     getränk = 0;
                     Shapes.SetText(eingabe, "Dein Getränk ist stecken geblieben");
                     Shapes.SetText(moneten, "Kein Restgeld");
@@ -225,8 +225,8 @@ internal sealed class _SmallBasicProgram {
             }
             else {
                 getränk = 0;
-                euro = (euro - gä);
-                if ((fc == 1)) {
+                euro = (euro - preis);
+                if ((zufall == 1)) {
                     getränk = 0;
                     zero();
                     Shapes.SetText(eingabe, "Dein Getränk ist stecken geblieben");
